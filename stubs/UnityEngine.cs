@@ -276,7 +276,7 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
     }
 
-    public enum ScreenOrientation { Portrait, Landscape }
+    public enum ScreenOrientation { Landscape }
 
     public static class Screen
     {
