@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class GameObject
     {
-        static readonly List<GameObject> scene = new List<GameObject>();
+        internal static readonly List<GameObject> all = new List<GameObject>();
         readonly List<Component> components = new List<Component>();
 
         public string name;
@@ -21,12 +21,10 @@ namespace UnityEngine
         {
             this.name = name;
             transform = AddComponent<Transform>();
-            scene.Add(this);
+            all.Add(this);
         }
 
-        public static GameObject Find(string name) => scene.FirstOrDefault(o => o.activeSelf && o.name == name);
-
-        internal static List<GameObject> all => scene;
+        public static GameObject Find(string name) => all.FirstOrDefault(o => o.activeSelf && o.name == name);
 
         public void SetActive(bool value) => activeSelf = value;
 
