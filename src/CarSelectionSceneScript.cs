@@ -312,10 +312,11 @@ public class CarSelectionSceneScript : MonoBehaviour
                     {
                         Debug.Log(PlayerPrefs.GetString("selected_car"));
                         
-                    // Relies on a scene object named exactly as the saved selected_car value.
+                    // The texture goes on the active scene object named as the saved selected_car value, if any.
                     selectedCar = GameObject.Find(PlayerPrefs.GetString("selected_car"));
                     
-                    selectedCar.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().material.mainTexture = newTexture;
+                    if (selectedCar != null)
+                        selectedCar.transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().material.mainTexture = newTexture;
                     PlayerPrefs.SetString("selectedTexture", newTexture.name);
                     Application.LoadLevel(PlayerPrefs.GetInt("level"));
                 }
@@ -355,8 +356,8 @@ public class CarSelectionSceneScript : MonoBehaviour
                             Utils.getY(bar_steering.height -10)), bar_steering);
 
             GUI.DrawTexture(new Rect(Utils.getX(84), Utils.getY(339),
-                            Mathf.Lerp(oldEngineValue, carEngineValues[currentIndex] * Utils.getX(bar_steering.width + 190) / 100, time.GetElapsedSeconds()),
-                            Utils.getY(bar_steering.height)-19), bar_steering);
+                            Mathf.Lerp(oldEngineValue, carEngineValues[currentIndex] * Utils.getX(bar_engine.width + 190) / 100, time.GetElapsedSeconds()),
+                            Utils.getY(bar_engine.height)-19), bar_engine);
 
             if(isCurrentCarLocked)
             {
@@ -379,8 +380,8 @@ public class CarSelectionSceneScript : MonoBehaviour
                     time.reset();
                     // Records the current car's bar length as the starting point of the next
                     // animation.
-                    oldSteerValue = carSteerValues[currentIndex] * Utils.getX(bar_steering.width) / 100;
-                    oldEngineValue = carEngineValues[currentIndex] * Utils.getX(bar_steering.width) / 100;
+                    oldSteerValue = carSteerValues[currentIndex] * Utils.getX(bar_steering.width + 100) / 50;
+                    oldEngineValue = carEngineValues[currentIndex] * Utils.getX(bar_engine.width + 190) / 100;
 
                     previousIndex = currentIndex;
                     currentIndex ++;
@@ -408,8 +409,8 @@ public class CarSelectionSceneScript : MonoBehaviour
                     Play_ButtonClickSound();
 
                     time.reset();
-                    oldSteerValue = carSteerValues[currentIndex] * Utils.getX(bar_steering.width) / 100;
-                    oldEngineValue = carEngineValues[currentIndex] * Utils.getX(bar_steering.width) / 100;
+                    oldSteerValue = carSteerValues[currentIndex] * Utils.getX(bar_steering.width + 100) / 50;
+                    oldEngineValue = carEngineValues[currentIndex] * Utils.getX(bar_engine.width + 190) / 100;
 
                     previousIndex = currentIndex;
                     currentIndex--;

@@ -84,7 +84,7 @@ public class CarSelectionSceneTests
 
         output = run("", "wait 1");
         Assert.Contains("DrawTexture bar_steering (84, 393, 120, 20)", output);
-        Assert.Contains("DrawTexture bar_steering (84, 339, 78, 11)", output);
+        Assert.Contains("DrawTexture bar_engine (84, 339, 78, 11)", output);
 
         output = run("", "wait 5");
         Assert.Contains("DrawTexture bar_steering (84, 393, 120, 20)", output);
@@ -155,6 +155,10 @@ public class CarSelectionSceneTests
         string output = run("selected_car=bus1 level=4", "click 350 150");
         Assert.Contains("LoadLevel 4", output);
         Assert.Same(scene.newTexture, scene.cars[0].transform.GetChild(0).gameObject.GetComponent<MeshRenderer>().material.mainTexture);
+        Assert.Equal("newTexture", PlayerPrefs.GetString("selectedTexture"));
+
+        // A saved car that isn't the one shown: the choice is still saved and the level loaded.
+        Assert.Contains("LoadLevel 4", run("selected_car=bus2 level=4", "click 350 150"));
         Assert.Equal("newTexture", PlayerPrefs.GetString("selectedTexture"));
 
         Assert.Contains("LoadLevel 4", run("level=4", "click 430 150"));
