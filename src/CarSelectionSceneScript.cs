@@ -153,15 +153,15 @@ public class CarSelectionSceneScript : MonoBehaviour
         currentIndex = previousIndex = 0;
 
         // Three cars; the tables below must stay in step with the length of the cars array.
-        int value = 3;
+        int carCount = 3;
 
-        cashValues = new int[value];
-        coinValues = new int[value];
-        carScoreValues = new int[value];
-        steerValues = new int[value];
-        engineValues = new int[value];
-        carSteerValues = new int[value];
-        carEngineValues = new int[value];
+        cashValues = new int[carCount];
+        coinValues = new int[carCount];
+        carScoreValues = new int[carCount];
+        steerValues = new int[carCount];
+        engineValues = new int[carCount];
+        carSteerValues = new int[carCount];
+        carEngineValues = new int[carCount];
 
 
         totalCash = PlayerPrefs.GetInt("cash");
